@@ -25,7 +25,7 @@ namespace CallaRix.Common
             {
                 return JsonConvert.DeserializeObject<T>(str);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 try
                 {
@@ -39,9 +39,9 @@ namespace CallaRix.Common
                     Mini.Error("解析Json异常，原始json已经存储到 {0}", fileTemp);
                 }
                 catch { }
-                // Rethrowing with "throw ex" resets the stack trace to this method; failures while
-                // saving the dump are swallowed so the parse error still reaches the caller.
-                throw ex;
+                // Failures while saving the dump are swallowed so the parse error, with its own
+                // stack trace, still reaches the caller.
+                throw;
             }
         }
 
