@@ -51,6 +51,7 @@ namespace CallaRix.Tests
             var data = Sample().ToBsonN();
             Assert.Equal("b", data.FromBsonN<Box>().Inner.Name);
             Assert.Equal("b", ((Box)data.FromBsonN(typeof(Box))).Inner.Name);
+            Assert.Equal(new[] { 1, 2 }, new[] { 1, 2 }.CloneByBsonN());
         }
 
         [Fact]

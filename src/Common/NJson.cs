@@ -29,9 +29,9 @@ namespace CallaRix.Common
             {
                 try
                 {
-                    // GetTempFileName creates an empty file in the system temp folder; only its
-                    // bare name is reused, so the .json and .txt dumps share one unique stem.
-                    var fileTemp = PathStrExts.NameWithoutExt(PathStrExts.ShortName(System.IO.Path.GetTempFileName()));
+                    // GetRandomFileName creates no file; only its bare name is used, so the .json
+                    // and .txt dumps share one unique stem.
+                    var fileTemp = PathStrExts.NameWithoutExt(PathStrExts.ShortName(System.IO.Path.GetRandomFileName()));
                     FileWriteExts.WriteAllText(PathStrExts.Sub(PathStrExts.Sub(PlatformAware.TempFolder, "ErrJson"), $"{fileTemp}.json"), str);
                     // The companion .txt holds the expected type name, pairing each failed text
                     // with what it was parsed as.
@@ -65,6 +65,8 @@ namespace CallaRix.Common
                 using (BsonReader reader = new BsonReader(ms))
                 {
                     JsonSerializer serializer = new JsonSerializer();
+                    // A list or array was written as a BSON array root; tell the reader to expect one.
+                    reader.ReadRootValueAsArray = serializer.ContractResolver.ResolveContract(type) is Newtonsoft.Json.Serialization.JsonArrayContract;
                     return serializer.Deserialize(reader, type);
                 }
             }
