@@ -7,7 +7,6 @@ namespace GLib
 {
     public static class PathStrExts
     {
-        public static string ShortName(this string path) => Path.GetFileName(path);
         public static string NameWithoutExt(this string name) => Path.GetFileNameWithoutExtension(name);
         public static string Sub(this string folder, string name) => Path.Combine(folder, name);
     }

@@ -29,13 +29,13 @@ namespace CallaRix.Common
             {
                 try
                 {
-                    // GetRandomFileName creates no file; only its bare name is used, so the .json
-                    // and .txt dumps share one unique stem.
-                    var fileTemp = PathStrExts.NameWithoutExt(PathStrExts.ShortName(System.IO.Path.GetRandomFileName()));
-                    FileWriteExts.WriteAllText(PathStrExts.Sub(PathStrExts.Sub(PlatformAware.TempFolder, "ErrJson"), $"{fileTemp}.json"), str);
+                    // GetRandomFileName creates no file; without its extension it is the unique stem
+                    // the .json and .txt dumps share.
+                    var fileTemp = Path.GetRandomFileName().NameWithoutExt();
+                    FileWriteExts.WriteAllText(PlatformAware.TempFolder.Sub("ErrJson").Sub($"{fileTemp}.json"), str);
                     // The companion .txt holds the expected type name, pairing each failed text
                     // with what it was parsed as.
-                    FileWriteExts.WriteAllText(PathStrExts.Sub(PathStrExts.Sub(PlatformAware.TempFolder, "ErrJson"), $"{fileTemp}.txt"), typeof(T).ToString());
+                    FileWriteExts.WriteAllText(PlatformAware.TempFolder.Sub("ErrJson").Sub($"{fileTemp}.txt"), typeof(T).ToString());
                     Mini.Error("解析Json异常，原始json已经存储到 {0}", fileTemp);
                 }
                 catch { }
